@@ -572,8 +572,9 @@ public class Popup_Tutorial : TelreTro.GameState, EventListener
             handIcon.gameObject.SetActive(true);
             handClick = true;
             handIcon.position = itemGO.transform.position;
-            // This starts another repeat for each highlighted object. Several repeats flip the
-            // hand in the same tick and can cancel each other out.
+            // One repeat at a time: several would flip the hand in the same tick and cancel each
+            // other out.
+            CancelInvoke("Click");
             InvokeRepeating("Click", 0f, 0.3f);
         }
 
@@ -727,8 +728,8 @@ public class Popup_Tutorial : TelreTro.GameState, EventListener
 
         scrollViewAnimator.startNormPos = 1;
         scrollViewAnimator.endNormPos = normalizedItemYPos;
-        // A listener is added every time this runs and is never removed, so the same animator can
-        // call older actions again.
+        // The listeners of earlier steps are removed, so the same animator calls only this action.
+        scrollViewAnimator.onCompleted.RemoveAllListeners();
         scrollViewAnimator.onCompleted.AddListener(() => { action(); });
         scrollViewAnimator.Play();
     }

@@ -105,13 +105,9 @@ namespace Network
         {
             if(retryCount > 0)
             {
-                // Resends use the plain overload, which also shows the connection message on each
-                // of its failures.
-                SendRealTimeData(data, callback,
-                       realtimeError =>
-                       {
-                           RetryOnError(realtimeError, data, callback, errback, retryCount - 1);
-                       });
+                // Resends use the retrying overload, so the connection message is shown only after
+                // the last failure.
+                SendRealTimeData(data, callback, errback, retryCount - 1);
             }
             else
             {

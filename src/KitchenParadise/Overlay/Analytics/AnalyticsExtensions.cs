@@ -1,5 +1,4 @@
 using Foundation.Hawk.Analytics;
-using KitchenParadise.Analytics.Commands;
 using KitchenParadise.Foundation.Unity;
 using KitchenParadise.Foundation.Unity.Network;
 using KitchenParadise.Game.Core;

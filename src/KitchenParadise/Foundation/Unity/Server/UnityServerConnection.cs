@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using KitchenParadise.Foundation.Base.Server;
 using KitchenParadise.Foundation.Base.Configuration;
 using UnityEngine;
-using Logger = KitchenParadise.Foundation.Base.Logger;
 
 
 namespace KitchenParadise.Foundation.Unity.Server {

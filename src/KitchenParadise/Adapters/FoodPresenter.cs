@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace KitchenParadise.Adapters
+{
+    public class FoodPresenter : MonoBehaviour
+    {
+        public FoodConfig data;
+    }
+}

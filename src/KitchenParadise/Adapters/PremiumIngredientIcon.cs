@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace KitchenParadise.Adapters
+{
+    public class PremiumIngredientIcon : MonoBehaviour
+    {
+        public ScriptableObject data;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace KitchenParadise.Adapters
+{
+    public class ShopItemConvertorItemPresenter : MonoBehaviour
+    {
+        public ConvertorConfig item;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace KitchenParadise.Adapters
+{
+    public class ShopItemsPresenter : MonoBehaviour
+    {
+    }
+}

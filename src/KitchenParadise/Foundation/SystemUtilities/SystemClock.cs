@@ -1,0 +1,9 @@
+using System;
+
+namespace KitchenParadise.Foundation.SystemUtilities {
+    public class SystemClock : Service {
+        public DateTime CurrentDate() {
+            return DateTime.Now;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace KitchenParadise.Game.DishExperience.Base
+{
+    public class Recipe
+    {
+        public FoodConfig food;
+    }
+}

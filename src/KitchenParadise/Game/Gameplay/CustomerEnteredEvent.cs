@@ -1,0 +1,12 @@
+namespace KitchenParadise.Game.Gameplay
+{
+    public class CustomerEnteredEvent : GameEvent
+    {
+        public Customer customer;
+
+        public CustomerEnteredEvent(Customer customer)
+        {
+            this.customer = customer;
+        }
+    }
+}

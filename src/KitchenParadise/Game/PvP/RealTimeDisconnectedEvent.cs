@@ -1,0 +1,6 @@
+namespace KitchenParadise.Game.PvP
+{
+    public class RealTimeDisconnectedEvent : GameEvent
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace KitchenParadise.Presentation.InGame
+{
+    public class Popup_NewRecipeNotification : TelreTro.GameState
+    {
+    }
+}

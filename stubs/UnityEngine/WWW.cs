@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -42,10 +43,10 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Send(postData, headers);
+            Task.Run(() => Send(postData, headers));
         }
 
-        async void Send(byte[] postData, Dictionary<string, string> headers)
+        async Task Send(byte[] postData, Dictionary<string, string> headers)
         {
             try
             {

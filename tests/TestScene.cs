@@ -50,15 +50,15 @@ public static class TestScene
     }
 
     /// <summary>
-    /// Frames of deltaTime until done holds, for at most ten seconds of real time.
+    /// Frames in real time until done holds, for at most ten seconds.
     /// </summary>
-    public static bool RunUntil(Func<bool> done, float deltaTime = 0.1f)
+    public static bool RunUntil(Func<bool> done)
     {
         var watch = Stopwatch.StartNew();
         while (!done() && watch.Elapsed.TotalSeconds < 10)
         {
-            PlayerLoop.Tick(deltaTime);
-            Thread.Sleep(1);
+            PlayerLoop.Tick(0.02f);
+            Thread.Sleep(20);
         }
         return done();
     }

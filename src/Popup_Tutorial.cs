@@ -640,6 +640,10 @@ public class Popup_Tutorial : TelreTro.GameState, EventListener
 
     public void OnNext()
     {
+        // Sent before the next step's Setup replaces data and resets the timer. The duration is
+        // rounded up to whole seconds. Example: 2.1 seconds is sent as "3".
+        AnalyticsManager.SendTutorialEventAdjust(data.id, Mathf.CeilToInt(tutorialTimer).ToString());
+
         if (highlightedObjects.Count > 0)
         {
             foreach (var highlightedObject in highlightedObjects)
@@ -692,9 +696,6 @@ public class Popup_Tutorial : TelreTro.GameState, EventListener
         {
             base.Back();
         }
-
-        // The duration is rounded up to whole seconds. Example: 2.1 seconds is sent as "3".
-        AnalyticsManager.SendTutorialEventAdjust(data.id, Mathf.CeilToInt(tutorialTimer).ToString());
     }
 
     public override void Back()

@@ -94,7 +94,7 @@ public static class TestScene
                     continue;
                 }
                 var stream = client.GetStream();
-                await stream.ReadAsync(new byte[65536]);
+                await new StreamReader(stream).ReadLineAsync();
                 var bytes = Encoding.UTF8.GetBytes(body);
                 await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " X\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n"));
                 await stream.WriteAsync(bytes);

@@ -43,10 +43,10 @@ public class HttpTests
         TestScene.Load();
         var request = new HTTPRequest { url = TestScene.BackendUrl + "x", requestType = HTTPRequestType.GET };
         request.parameters["a"] = "1";
-        request.parameters["b"] = "2";
+        request.parameters["b"] = "2 & c=3";
 
         Assert.Equal("failed {\"msg\":\"not_found\"}", Request(request));
-        Assert.Contains("x?a=1&b=2 |", TestScene.log.ToString());
+        Assert.Contains("x?a=1&b=2%20%26%20c%3D3 |", TestScene.log.ToString());
     }
 
     [Fact]

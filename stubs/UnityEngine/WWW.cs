@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -29,11 +30,12 @@ namespace UnityEngine
 
     /// <summary>
     /// GET without postData, POST with it. A failed status sets error and keeps the body in text;
-    /// a network error sets error only.
+    /// a network error sets error only. Dispose cancels a download still running.
     /// </summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        readonly CancellationTokenSource cancellation = new CancellationTokenSource();
         volatile bool done;
 
         public string url { get; private set; }
@@ -62,7 +64,7 @@ namespace UnityEngine
                         message.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
                     }
                 }
-                var response = await client.SendAsync(message);
+                var response = await client.SendAsync(message, cancellation.Token);
                 text = await response.Content.ReadAsStringAsync();
                 if (!response.IsSuccessStatusCode)
                 {
@@ -74,6 +76,11 @@ namespace UnityEngine
                 error = e.Message;
             }
             done = true;
+        }
+
+        public void Dispose()
+        {
+            cancellation.Cancel();
         }
 
         public bool isDone

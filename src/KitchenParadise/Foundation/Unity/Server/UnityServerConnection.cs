@@ -57,13 +57,13 @@ namespace KitchenParadise.Foundation.Unity.Server {
             
             StringBuilder parmStr = new StringBuilder("?");
             foreach (var parameter in parameters) {
-                parmStr.Append(parameter.Key);
+                parmStr.Append(Uri.EscapeDataString(parameter.Key));
                 parmStr.Append("=");
-                parmStr.Append(parameter.Value);
+                parmStr.Append(Uri.EscapeDataString(parameter.Value));
                 parmStr.Append("&");
             }
 
-            // Drops the trailing "&". For example, {a:1, b:2} gives "?a=1&b=2".
+            // Drops the trailing "&". For example, {a:1, b:"2 & 3"} gives "?a=1&b=2%20%26%203".
             parmStr.Length--;
             return parmStr.ToString();
         }
@@ -90,6 +90,8 @@ namespace KitchenParadise.Foundation.Unity.Server {
             } else {
                 successCallback(request.text);
             }
+            // Also stops a timed-out download.
+            request.Dispose();
         }
 
     }

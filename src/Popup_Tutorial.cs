@@ -723,9 +723,9 @@ public class Popup_Tutorial : TelreTro.GameState, EventListener
         scrollRect.content.GetWorldCorners(v);
         var scrollLength = v[1].y - v[0].y;
         // The item's height within the content is normalized from 1 at the top to 0 at the bottom.
-        // Then 0.3 is added, so the scroll stops with the item below the top edge.
-        var normalizedItemYPos = 1f - (convertorItemWidget.transform.position.y - v[0].y) / scrollLength;
-        normalizedItemYPos += 0.3f;
+        // Then 0.3 is added, up to the top at 1, so the scroll stops with the item below the top edge.
+        var normalizedItemYPos = (convertorItemWidget.transform.position.y - v[0].y) / scrollLength;
+        normalizedItemYPos = Mathf.Min(normalizedItemYPos + 0.3f, 1f);
 
         scrollViewAnimator.startNormPos = 1;
         scrollViewAnimator.endNormPos = normalizedItemYPos;

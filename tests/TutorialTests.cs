@@ -259,16 +259,16 @@ public class TutorialTests
         scroll.gameObject.AddComponent<ScrollViewAnimator>();
         scroll.content = Spawn<RectTransform>(c => c.sizeDelta = new Vector2(0, 1000), scroll.transform);
         var shop = scroll.content.gameObject.AddComponent<ShopItemsPresenter>();
-        Spawn<ShopItemConvertorItemPresenter>(i => i.item = Asset<ConvertorConfig>(), scroll.content).transform.position = new Vector3(0, 400, 0);
+        Spawn<ShopItemConvertorItemPresenter>(i => i.item = Asset<ConvertorConfig>(), scroll.content).transform.position = new Vector3(0, -300, 0);
         var grill = Spawn<ShopItemConvertorItemPresenter>(i => i.item = Asset<ConvertorConfig>(), scroll.content);
         grill.item.type = ConvertorConfig.Type.Grill;
-        grill.transform.position = new Vector3(0, -300, 0);
+        grill.transform.position = new Vector3(0, 400, 0);
         int first = 0, second = 0;
         popup.GoToItemInShop(shop, ConvertorConfig.Type.Grill, () => first++);
         TestScene.Run(1f);
         popup.GoToItemInShop(shop, ConvertorConfig.Type.Grill, () => second++);
         TestScene.Run(1f);
-        Assert.Equal(1.1f, scroll.verticalNormalizedPosition, 3);
+        Assert.Equal(1f, scroll.verticalNormalizedPosition, 3);
         Assert.Equal(1, first);
         Assert.Equal(1, second);
 

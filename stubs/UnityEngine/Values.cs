@@ -98,5 +98,10 @@ namespace UnityEngine
         {
             return (int)Math.Ceiling(f);
         }
+
+        public static float Min(float a, float b)
+        {
+            return Math.Min(a, b);
+        }
     }
 }

@@ -64,6 +64,16 @@ public class RealtimeTests
         bool reused = false;
         serverManager.TryRealTimeServerLoginAndConnect(() => reused = true, null);
         Assert.True(reused);
+
+        var events = new EventRecorder();
+        bool connectedAgain = false;
+        serverManager.RealTimeServerLoginAndConnect(() => connectedAgain = true, null);
+        Assert.True(TestScene.RunUntil(() => connectedAgain));
+        TestScene.Run(0.1f);
+        Assert.Empty(events.events);
+        reused = false;
+        serverManager.TryRealTimeServerLoginAndConnect(() => reused = true, null);
+        Assert.True(reused);
     }
 
     [Fact]

@@ -147,15 +147,19 @@ namespace Network
         public void LoginAndConnect(Action onConnectSucceeded, Action onConnectFailed, Action<int, string> onMessageRecieved, Action onDisconnect, Action<bool> OnOpponentLeaveOrJoin)
         {
             ResetAll();
-            _client = new NClient.Builder(ServerKey).Host(ServerHost).Port(ServerPort).SSL(ServerSsl).Build();
-            // Clearing _client here makes the next TryLoginAndConnect build a new client.
+            var client = _client = new NClient.Builder(ServerKey).Host(ServerHost).Port(ServerPort).SSL(ServerSsl).Build();
+            // Clearing _client here makes the next TryLoginAndConnect build a new client. A client
+            // that a later LoginAndConnect replaced is neither cleared nor reported.
             _client.OnDisconnect = evt =>
             {
                 ServiceLocator.Find<UnityMainThreadDispatcher>().Enqueue(() =>
                 {
-                    Debug.Log("Disconnected from the server.");
-                    _client = null;
-                    onDisconnect();
+                    if (_client == null || _client == client)
+                    {
+                        Debug.Log("Disconnected from the server.");
+                        _client = null;
+                        onDisconnect();
+                    }
                 });
             };
 
@@ -221,6 +225,7 @@ namespace Network
                                 onConnectSucceeded,
                                 () =>
                                 {
+                                    _client?.Disconnect();
                                     _client = null;
                                     onConnectFailed();
                                 });
@@ -240,7 +245,7 @@ namespace Network
             _client.Login(message, connectionHandler, err =>
             {
                 // An unknown ID is registered and then takes the same connect path. A registration
-                // error is only logged here.
+                // error drops the client and reports failure.
                 if (err.Code == ErrorCode.UserNotFound)
                 {
                     _client.Register(message, session =>
@@ -251,6 +256,11 @@ namespace Network
                     error =>
                     {
                         Debug.LogErrorFormat("ID register '{0}' failed: {1}", id, error);
+                        ServiceLocator.Find<UnityMainThreadDispatcher>().Enqueue(() =>
+                        {
+                            _client = null;
+                            onConnectFailed();
+                        });
                     } // registration failed callback
                     );
                 }
@@ -297,7 +307,7 @@ namespace Network
             // The matched handler replaces any earlier one and is set before the add message is
             // sent. Without a client, failure is dispatched and DoMatchmake sends nothing.
             SetMatchMakingCallback(matchMakingSucceeded, matchMakingFailed);
-            DoMatchmake(parametersData);
+            DoMatchmake(parametersData, matchMakingFailed);
         }
 
         private  void SetMatchMakingCallback(Action<string> matchMakingSucceeded, Action matchMakingFailed)
@@ -344,7 +354,7 @@ _match.Presence)
             }
         }
 
-        public void DoMatchmake(MatchMakingParamtersData parametersData)
+        public void DoMatchmake(MatchMakingParamtersData parametersData, Action matchMakingFailed)
         {
             if (_client != null)
             {
@@ -360,8 +370,7 @@ _match.Presence)
                 }
 
                 var message = builder.Build();
-                // The ticket is stored only on success. An error is only logged, and the caller's
-                // callbacks are not invoked.
+                // The ticket is stored only on success. An error reports failure.
                 _client.Send(message, ticket =>
                 {
                     Debug.Log("Added to the pool by Matchmaker.");
@@ -369,6 +378,7 @@ _match.Presence)
                 },
                                error =>
                                {
+                                   ServiceLocator.Find<UnityMainThreadDispatcher>().Enqueue(matchMakingFailed);
                                    Debug.LogErrorFormat("Send error: code '{1}' with '{0}'.", error.Message, error.Code);
                                });
             }

@@ -7,7 +7,7 @@ using UnityEngine.Serialization;
 namespace KitchenParadise.Foundation.Unity.SplitTesting {
     
     [CreateAssetMenu(fileName = "CohortConfigurationMaster", menuName = "KitchenParadise/Configuration/CohortConfigurationMaster")]
-    public class CohortConfigurationMaster : UnityConfigurationMaster, ChorotConfiguration {
+    public class CohortConfigurationMaster : UnityConfigurationMaster, CohortConfiguration {
         
         /// <summary>
         /// FormerlySerializedAs keeps values saved under the old name "version". Renaming id again

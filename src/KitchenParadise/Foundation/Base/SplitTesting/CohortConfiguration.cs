@@ -4,7 +4,7 @@ namespace KitchenParadise.Foundation.Base.SplitTesting {
     /// <summary>
     /// The configurations of one split-testing cohort.
     /// </summary>
-    public interface ChorotConfiguration {
+    public interface CohortConfiguration {
         int ID();
         void RegisterConfigurations(ConfigurationManager configurationManager);
     }

@@ -20,13 +20,13 @@ public class LocalNotificationModel {
 
     public static void SchedulePushNotification(Game gameManager)
     {
-        int pushOne = 0;
+        int energyFullDelay = 0;
         if (gameManager.player.energy < 10)
         {
             // The delay is the time until energy reaches 10, plus a minute. For example, energy 7
             // and regenerationTime 300 give 3*300+60 = 960 seconds.
-            pushOne = (10 - gameManager.player.energy) * gameManager.regenerationTime + 60;
-            SendNotification(TimeSpan.FromSeconds(pushOne), KitchenManagerUtility.GetPushNotificationTitle(), KitchenManagerUtility.GetPushNotificationMessageEnergyFull());
+            energyFullDelay = (10 - gameManager.player.energy) * gameManager.regenerationTime + 60;
+            SendNotification(TimeSpan.FromSeconds(energyFullDelay), KitchenManagerUtility.GetPushNotificationTitle(), KitchenManagerUtility.GetPushNotificationMessageEnergyFull());
             AnalyticsManager.SendMainMenuEventAdjust(AnalyticsEventType.Notification, "Energy");
         }
 

@@ -18,13 +18,13 @@ namespace Network
     /// </summary>
     public class ServerManager : Service
     {
-        RealtimeServer rmServer;
+        RealtimeServer realtimeServer;
         HttpServer httpServer;
 
         public ServerManager()
         {
             httpServer = new HttpMainServer();
-            rmServer = new RealtimeNakama();
+            realtimeServer = new RealtimeNakama();
         }
 
         public void Init()
@@ -35,7 +35,7 @@ namespace Network
 
         private void InitRealTimeServer()
         {
-            rmServer.Init();
+            realtimeServer.Init();
         }
 
         public void InitHttpServer()
@@ -50,7 +50,7 @@ namespace Network
 
         public void SetRealTimeAddress(string address, int port)
         {
-            rmServer.SetRealTimeAddress(address, port);
+            realtimeServer.SetRealTimeAddress(address, port);
         }
 
         ////////////////////////////////////////////////////////////////////////////////
@@ -70,7 +70,7 @@ namespace Network
 
         void StartMatchMakingProcess(List<MatchMakingParamtersData> matchMakingSteps, Action<string> matchMakingSucceeded, Action matchMakingFailed)
         {
-            new MatchMakingHelper(rmServer, matchMakingSteps, matchMakingSucceeded, matchMakingFailed).Start();
+            new MatchMakingHelper(realtimeServer, matchMakingSteps, matchMakingSucceeded, matchMakingFailed).Start();
         }
 
         public void SendRealTimeData(RealTimeEvent data, Action<bool> callback, Action<string> errback)
@@ -78,7 +78,7 @@ namespace Network
             // Stamps the sender's user ID on every outgoing event, overwriting any earlier value.
             data.playerId = ServiceLocator.Find<PvpProfileManager>().GetUserProfileData().UserId;
             Debug.LogFormat("Sending real time message {0} with code {1}", data.GetJsonString(), data.GetCode());
-            rmServer.SendData(data, callback,
+            realtimeServer.SendData(data, callback,
                 realtimeError =>
                 {
                     OnRealTimeErrorCallback(realtimeError);
@@ -94,7 +94,7 @@ namespace Network
         {
             data.playerId = ServiceLocator.Find<PvpProfileManager>().GetUserProfileData().UserId;
             Debug.LogFormat("Sending real time message {0} with code {1}", data.GetJsonString(), data.GetCode());
-            rmServer.SendData(data, callback,
+            realtimeServer.SendData(data, callback,
                 realtimeError =>
                 {
                     RetryOnError(realtimeError, data, callback, errback, retryCount);
@@ -150,7 +150,7 @@ namespace Network
             JsonNode jdata = JsonNode.ParseJsonString(response);
             if (jdata.ContainsKey("msg"))
             {
-                string message = (jdata["msg"]).ToString();
+                string message = jdata["msg"].ToString();
                 if (message.ToLower() == "ok")
                 {
                     onSuccess(jdata["data"]);
@@ -177,7 +177,7 @@ namespace Network
                     return;
                 }
                 JsonNode jdata = JsonNode.ParseJsonString(err);               
-                string message = (jdata["msg"]).ToString();               
+                string message = jdata["msg"].ToString();               
                 ServiceLocator.Find<EventManager>().Propagate(new HttpExceptionEvent(message, TryGetValue(jdata, "data", string.Empty)), this);
             }
             catch (Exception)
@@ -250,22 +250,22 @@ namespace Network
 
         public void LeaveMatchAndPool()
         {
-            rmServer.LeaveMatchAndPool();
+            realtimeServer.LeaveMatchAndPool();
         }
 
         public void ResetRealTimeServer()
         {
-            rmServer.ResetAll();
+            realtimeServer.ResetAll();
         }
 
         public void RealTimeServerLoginAndConnect(Action onConnectSucceeded, Action onConnectFailed)
         {
-            rmServer.LoginAndConnect(onConnectSucceeded, onConnectFailed, OnRealTimeMessageRecieved, OnRealTimeDisconnect, OnOpponentLeaveOrJoin);
+            realtimeServer.LoginAndConnect(onConnectSucceeded, onConnectFailed, OnRealTimeMessageRecieved, OnRealTimeDisconnect, OnOpponentLeaveOrJoin);
         }
 
         public void TryRealTimeServerLoginAndConnect(Action onConnectSucceeded, Action onConnectFailed)
         {
-            rmServer.TryLoginAndConnect(onConnectSucceeded, onConnectFailed, OnRealTimeMessageRecieved, OnRealTimeDisconnect, OnOpponentLeaveOrJoin);
+            realtimeServer.TryLoginAndConnect(onConnectSucceeded, onConnectFailed, OnRealTimeMessageRecieved, OnRealTimeDisconnect, OnOpponentLeaveOrJoin);
         }
 
         static string TryGetValue(JsonNode node, string key, string defaultValue)
@@ -279,17 +279,17 @@ namespace Network
 
         public RealtimeServer RealtimeServer()
         {
-            return rmServer;
+            return realtimeServer;
         }
 
         public bool IsMatchMakingCancelable()
         {
-            return rmServer.IsMatchMakingCancelable();
+            return realtimeServer.IsMatchMakingCancelable();
         }
 
         public void CancelMatchMaking()
         {
-            rmServer.CancelMatchMaking();
+            realtimeServer.CancelMatchMaking();
         }
 
         #endregion

@@ -737,9 +737,9 @@ public class Popup_Tutorial : TelreTro.GameState, EventListener
 
     public void OnEvent(GameEvent evt, object sender)
     {
-        if(evt.IsTypeOf<KitchenParadise.Game.Gameplay.CustomerEnteredEvent>())
+        if(evt.IsTypeOf<CustomerEnteredEvent>())
         {
-            FoodOrder order = evt.As<KitchenParadise.Game.Gameplay.CustomerEnteredEvent> ().customer.Order();
+            FoodOrder order = evt.As<CustomerEnteredEvent>().customer.Order();
             // Customers who arrive during this step get their order timer scaled by the step's
             // coefficient. For example, 0.5 halves the rate at which time passes for that order.
             order.SetTimePassageRate(order.TimePassageRate() * data.foodLifeTimeCoefficient);

@@ -206,7 +206,7 @@ namespace Network
             // The custom ID comes from local time in milliseconds, so each connect authenticates
             // as a new ID. For example, 637,000,000,000,000,000 ticks / 10,000 gives
             // 63,700,000,000,000.
-            string id = string.Format("nakama_demo_{0}", DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond);
+            string id = string.Format("nakama_demo_{0}", DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond);
             Action<INSession> connectionHandler = sessionNakama =>
             {
                 Debug.LogFormat("User Connected.");

@@ -29,7 +29,7 @@ namespace KitchenParadise.Overlay.Analytics
                 {
                     // Gold above 49900 is reported as "49900", so 60000 gives "49900". The value
                     // must parse as Int32, or Parse throws.
-                    if(System.Int32.Parse(dic[key].ToString()) > 49900)
+                    if(int.Parse(dic[key].ToString()) > 49900)
                     {
                         return "49900";
                     }
